@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Counts down on real time while play is frozen, then resumes play, shows the buttons and hides
+/// itself.
+/// </summary>
+public class Countdown : MonoBehaviour
+{
+    public Text countdownText;
+    public GameObject pauseButton;
+    public GameObject helpButton;
+    public float countdownLength = 3f;
+
+    private float timeLeft;
+
+    void OnEnable()
+    {
+        timeLeft = countdownLength;
+        Time.timeScale = 0f;
+        countdownText.text = Mathf.CeilToInt(timeLeft).ToString();
+    }
+
+    void Update()
+    {
+        timeLeft -= Time.unscaledDeltaTime;
+        if (timeLeft > 0)
+        {
+            countdownText.text = Mathf.CeilToInt(timeLeft).ToString();
+            return;
+        }
+
+        Time.timeScale = 1f;
+        pauseButton.SetActive(true);
+        helpButton.SetActive(true);
+        gameObject.SetActive(false);
+    }
+}
