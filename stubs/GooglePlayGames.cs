@@ -24,14 +24,15 @@ namespace GooglePlayGames
     {
         public static bool accountOnDevice;
         public static bool DebugLogEnabled;
-        public static PlayGamesPlatform Instance { get; private set; }
+        public static PlayGamesPlatform Instance { get; internal set; }
         public readonly Dictionary<string, long> scores = new Dictionary<string, long>();
         public readonly Dictionary<string, int> achievements = new Dictionary<string, int>();
 
         public bool authenticated { get; private set; }
         public ILocalUser localUser => this;
 
-        public static void InitializeInstance(PlayGamesClientConfiguration configuration) => Instance = new PlayGamesPlatform();
+        // One platform serves the whole run, so what was reported stays.
+        public static void InitializeInstance(PlayGamesClientConfiguration configuration) => Instance ??= new PlayGamesPlatform();
 
         public static void Activate() => Social.Active = Instance;
 

@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using System.Linq;
+using GooglePlayGames;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// The stand-ins hold global state, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts each test from a clean state and plays the scenes that the start builds.
+/// </summary>
+public abstract class Game
+{
+    protected const string Board = "LEADERBOARD_ID_PLACEHOLDER";
+
+    protected static string State => Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == "State").text;
+
+    protected Game()
+    {
+        Engine.Reset();
+        GooglePlayManager.Instance = null;
+        Scenes.Register();
+    }
+
+    protected static void Seconds(float seconds)
+    {
+        for (int i = 0; i < seconds / Engine.FrameTime; i++)
+        {
+            Engine.Step();
+        }
+    }
+
+    protected static void SignIn()
+    {
+        PlayGamesPlatform.accountOnDevice = true;
+        PlayGamesPlatform.InitializeInstance(null);
+        PlayGamesPlatform.Instance.Authenticate(success => { });
+    }
+
+    /// <summary>
+    /// Loads the game scene on a later run, so it starts with the countdown, and plays it out.
+    /// </summary>
+    protected static GameManager Play(FoxType fox = FoxType.Vixen)
+    {
+        PlayGamesPlatform.InitializeInstance(null);
+        PlayGamesPlatform.Activate();
+        PlayerPrefs.SetInt("SelectedFox", (int)fox);
+        PlayerPrefs.SetInt("HelpShown", 1);
+        Engine.Load(1);
+        Seconds(3.1f);
+        return Object.FindObjectOfType<GameManager>();
+    }
+
+    protected static void Tap(bool hold = false)
+    {
+        Input.touches.Add(new Touch { phase = TouchPhase.Began });
+        Input.mouseHeld = true;
+        Engine.Step();
+        Input.touches.Clear();
+        Input.mouseHeld = hold;
+    }
+
+    protected static GameObject Put(string name, Vector3 position)
+    {
+        GameObject pooled = Object.FindObjectsOfType<ObjectPooler>().First(p => p.pooledObject.name == name).GetPooledObject();
+        pooled.transform.position = position;
+        pooled.SetActive(true);
+        return pooled;
+    }
+
+    protected static string Printed(Action act)
+    {
+        var output = new StringWriter();
+        TextWriter console = Console.Out;
+        Console.SetOut(output);
+        try
+        {
+            act();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
+    }
+}
