@@ -6,11 +6,8 @@ using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The start: does Unity's part. It loads the main menu, signs in, chooses a fox, plays a run with
-/// taps at a steady beat until the fox dies, restarts, pauses, quits to the menu and opens the
-/// leaderboard, the achievements and the store page.
-/// Options: --signed-in (an account is signed in on this device), --fox Vixen|Arctic|Crystal,
-/// --seed N. The same options give the same run.
+/// The start, which does Unity's part. --signed-in says that an account is signed in on this
+/// device; the same options give the same run.
 /// </summary>
 public static class Program
 {

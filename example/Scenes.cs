@@ -97,31 +97,30 @@ public static class Scenes
         GameObject coin = Prefab("coin", 0.5f, 0.5f, "Untagged", PickupLayer, true);
         coin.AddComponent<Coin>().scoreToGive = 10;
         coin.AddComponent<Magnetized>().speed = 15f;
-        CoinGenerator coins = Make("CoinGenerator", default).AddComponent<CoinGenerator>();
+        CoinGenerator coins = Make("CoinGenerator").AddComponent<CoinGenerator>();
         coins.coinPool = Pool(coin, 9);
         coins.distanceBetweenCoins = 1f;
 
-        GameObject managers = Make("GameManager", default);
+        GameObject managers = Make("GameManager");
         GameManager gameManager = managers.AddComponent<GameManager>();
         ScoreManager score = managers.AddComponent<ScoreManager>();
         score.pointsPerSecond = 5f;
         score.pointsPerSecondIncrease = 0.1f;
-        score.scoreText = Make("Score", default).AddComponent<Text>();
-        score.highScoreText = Make("High Score", default).AddComponent<Text>();
+        score.scoreText = Make("Score").AddComponent<Text>();
+        score.highScoreText = Make("High Score").AddComponent<Text>();
         managers.AddComponent<AchievementManager>();
         PowerupManager powerups = managers.AddComponent<PowerupManager>();
         powerups.powerupLength = 8f;
         powerups.playerMagnet = magnet;
-        gameManager.backgroundMusic = Make("BackgroundMusic", default);
-        gameManager.backgroundMusic.AddComponent<AudioSource>();
+        gameManager.backgroundMusic = Make("BackgroundMusic");
         gameManager.platformGenerator = generator.transform;
         gameManager.thePlayer = player;
         gameManager.theScoreManager = score;
         gameManager.powerupManager = powerups;
         player.theGameManager = gameManager;
 
-        GameObject pauseButton = Make("PauseButton", default);
-        GameObject helpButton = Make("HelpButton", default);
+        GameObject pauseButton = Make("PauseButton");
+        GameObject helpButton = Make("HelpButton");
         GameObject countdownObject = Make("Countdown", default, null, false);
         Countdown countdown = countdownObject.AddComponent<Countdown>();
         countdown.countdownText = countdownObject.AddComponent<Text>();
@@ -158,7 +157,7 @@ public static class Scenes
         spawner.requiredDistanceFromSpawn = 8f;
     }
 
-    static GameObject Make(string name, Vector3 position, GameObject parent = null, bool active = true)
+    static GameObject Make(string name, Vector3 position = default, GameObject parent = null, bool active = true)
     {
         var made = new GameObject(name);
         made.transform.parent = parent?.transform;
@@ -187,7 +186,7 @@ public static class Scenes
 
     static ObjectPooler Pool(GameObject prefab, int amount)
     {
-        ObjectPooler pool = Make(prefab.name + " pool", default).AddComponent<ObjectPooler>();
+        ObjectPooler pool = Make(prefab.name + " pool").AddComponent<ObjectPooler>();
         pool.pooledObject = prefab;
         pool.pooledAmount = amount;
         return pool;

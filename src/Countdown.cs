@@ -1,10 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-/// <summary>
-/// Counts down on real time while play is frozen, then resumes play, shows the buttons and hides
-/// itself.
-/// </summary>
 public class Countdown : MonoBehaviour
 {
     public Text countdownText;

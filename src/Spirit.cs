@@ -1,8 +1,5 @@
 using UnityEngine;
 
-/// <summary>
-/// Carries the Crystal fox from where it died to target, then puts the fox there and hides itself.
-/// </summary>
 public class Spirit : MonoBehaviour
 {
     public Vector2 target;

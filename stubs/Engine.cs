@@ -1,6 +1,5 @@
-// Stand-in for the Unity engine's objects and player loop, as no Unity runs here. It keeps the
-// scene's objects, sends the scripts their messages and plays frames of a fixed step. It draws
-// nothing.
+// Stand-in for the Unity engine's objects and player loop: it keeps the scene's objects, sends the
+// scripts their messages and plays frames of a fixed step. It draws nothing.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -161,9 +160,6 @@ public class Component : Object
     public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 }
 
-/// <summary>
-/// A child's world position is its parent's plus its own local offset.
-/// </summary>
 public class Transform : Component
 {
     internal Vector3 local;

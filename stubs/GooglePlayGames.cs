@@ -3,6 +3,7 @@
 // scores and achievement steps are kept for the run, and the Show calls print them.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using GooglePlayGames.BasicApi;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
@@ -59,13 +60,6 @@ namespace GooglePlayGames
 
         public void ShowLeaderboardUI(string board) => Console.WriteLine($"Leaderboard {board}: best {scores.GetValueOrDefault(board)}");
 
-        public void ShowAchievementsUI()
-        {
-            Console.WriteLine("Achievements:");
-            foreach (KeyValuePair<string, int> a in achievements)
-            {
-                Console.WriteLine($"  {a.Key}: {a.Value} steps");
-            }
-        }
+        public void ShowAchievementsUI() => Console.WriteLine("Achievements: " + string.Join(", ", achievements.Select(a => $"{a.Key} {a.Value} steps")));
     }
 }

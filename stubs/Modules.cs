@@ -1,5 +1,4 @@
-// Stand-in for the smaller Unity modules that the scripts call: the scene manager, the social
-// API, UI fields and the event system. They hold values and draw nothing.
+// Stand-in for Unity's scene manager, social API, UI fields and event system. Nothing is drawn.
 using System;
 
 namespace UnityEngine.SceneManagement
@@ -39,9 +38,6 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.EventSystems
 {
-    /// <summary>
-    /// The start says whether a finger is over a UI element.
-    /// </summary>
     public class EventSystem
     {
         public static EventSystem current = new EventSystem();

@@ -8,9 +8,7 @@ namespace Spine
 
         public void SetAnimation(int trackIndex, string animationName, bool loop) => current = animationName;
 
-        /// <summary>
-        /// With no art an animation has no length, so a queued one plays at once.
-        /// </summary>
+        // With no art an animation has no length, so a queued one plays at once.
         public void AddAnimation(int trackIndex, string animationName, bool loop, float delay) => current = animationName;
     }
 }

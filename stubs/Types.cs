@@ -86,9 +86,6 @@ public static class Debug
     public static void Log(object message) => Console.WriteLine(message);
 }
 
-/// <summary>
-/// timeScale scales deltaTime and time; unscaledDeltaTime is the real frame time.
-/// </summary>
 public static class Time
 {
     public static float timeScale = 1f;
@@ -102,9 +99,6 @@ public static class Time
     }
 }
 
-/// <summary>
-/// Kept in memory for the run.
-/// </summary>
 public static class PlayerPrefs
 {
     static readonly Dictionary<string, float> values = new Dictionary<string, float>();
@@ -134,9 +128,6 @@ public struct Touch
     public TouchPhase phase;
 }
 
-/// <summary>
-/// Set by the start for each frame.
-/// </summary>
 public static class Input
 {
     public static readonly List<Touch> touches = new List<Touch>();
@@ -191,7 +182,6 @@ public class BoxCollider2D : Collider2D
 /// </summary>
 public static class Physics2D
 {
-    public const float Gravity = 9.81f;
     internal static readonly Dictionary<Collider2D, HashSet<Collider2D>> touching = new Dictionary<Collider2D, HashSet<Collider2D>>();
 
     public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask) => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
@@ -213,6 +203,8 @@ public static class Physics2D
 
     internal static void Simulate(float deltaTime)
     {
+        // A body that was turned off has left its triggers.
+        touching.Keys.Where(c => !c.gameObject.activeInHierarchy).ToList().ForEach(c => touching.Remove(c));
         foreach (Rigidbody2D body in Object.FindObjectsOfType<Rigidbody2D>())
         {
             Collider2D own = body.GetComponent<Collider2D>();
@@ -220,7 +212,7 @@ public static class Physics2D
             {
                 continue;
             }
-            body.velocity.y -= Gravity * body.gravityScale * deltaTime;
+            body.velocity.y -= 9.81f * body.gravityScale * deltaTime;
             float bottom = own.bounds.min.y;
             body.transform.position += (Vector3)(body.velocity * deltaTime);
             foreach (Collider2D ground in Colliders().Where(c => !c.isTrigger && c != own))
@@ -252,9 +244,7 @@ public static class Application
 {
     public static int targetFrameRate;
 
-    /// <summary>
-    /// No store is here, so the address is printed.
-    /// </summary>
+    // No store is here, so the address is printed.
     public static void OpenURL(string url) => Console.WriteLine("Opening " + url);
 
     public static void LoadLevel(string name) => Engine.Request(name);

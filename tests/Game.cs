@@ -14,8 +14,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public abstract class Game
 {
-    protected const string Board = "LEADERBOARD_ID_PLACEHOLDER";
-
     protected static string State => Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == "State").text;
 
     protected Game()
@@ -23,6 +21,13 @@ public abstract class Game
         Engine.Reset();
         GooglePlayManager.Instance = null;
         Scenes.Register();
+    }
+
+    protected static MainMenu Menu()
+    {
+        Engine.Load(0);
+        Engine.Step();
+        return Object.FindObjectOfType<MainMenu>();
     }
 
     protected static void Seconds(float seconds)
@@ -63,6 +68,12 @@ public abstract class Game
         Input.mouseHeld = hold;
     }
 
+    protected static void Kill(PlayerController fox)
+    {
+        fox.transform.position = GameObject.Find("Killbox").transform.position;
+        Engine.Step();
+    }
+
     protected static GameObject Put(string name, Vector3 position)
     {
         GameObject pooled = Object.FindObjectsOfType<ObjectPooler>().First(p => p.pooledObject.name == name).GetPooledObject();
@@ -76,14 +87,8 @@ public abstract class Game
         var output = new StringWriter();
         TextWriter console = Console.Out;
         Console.SetOut(output);
-        try
-        {
-            act();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        act();
+        Console.SetOut(console);
         return output.ToString();
     }
 }

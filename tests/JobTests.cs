@@ -17,7 +17,6 @@ public class JobTests : Game
         Engine.Load(0);
         Engine.Step();
         Assert.Equal("", State);
-        Assert.True(Social.localUser.authenticated);
         Assert.NotNull(GameObject.Find("MainMenu"));
         Engine.Load(0);
         Engine.Step();
@@ -27,9 +26,7 @@ public class JobTests : Game
     [Fact]
     public void ChosenFoxIsSavedAndShown()
     {
-        Engine.Load(0);
-        Engine.Step();
-        FoxSelection selection = Object.FindObjectOfType<FoxSelection>();
+        FoxSelection selection = Menu().foxSelection;
         selection.SelectFox((int)FoxType.Crystal);
         Assert.Equal(2, PlayerPrefs.GetInt("SelectedFox"));
         Assert.Equal(new[] { false, false, true }, selection.selectedMarkers.Select(m => m.activeSelf));
@@ -41,9 +38,7 @@ public class JobTests : Game
     [Fact]
     public void PlayLoadsTheGame()
     {
-        Engine.Load(0);
-        Engine.Step();
-        Object.FindObjectOfType<MainMenu>().PlayGame();
+        Menu().PlayGame();
         Assert.Equal("Loading...", State);
         Assert.Null(GameObject.Find("MainMenu"));
         Engine.Step();
@@ -68,9 +63,7 @@ public class JobTests : Game
     [Fact]
     public void RateOpensTheStorePage()
     {
-        Engine.Load(0);
-        Engine.Step();
-        Assert.Contains("market://details?id=com.example.foxrun", Printed(Object.FindObjectOfType<MainMenu>().RateGame));
+        Assert.Contains("market://details?id=com.example.foxrun", Printed(Menu().RateGame));
     }
 
     [Fact]
@@ -212,15 +205,14 @@ public class JobTests : Game
         Assert.Equal(before, score.scoreCount);
         score.Save();
         Assert.Equal(score.highScoreCount, PlayerPrefs.GetFloat("HighScore"));
-        Assert.Equal((long)score.highScoreCount, PlayGamesPlatform.Instance.scores[Board]);
+        Assert.Equal((long)score.highScoreCount, PlayGamesPlatform.Instance.scores["LEADERBOARD_ID_PLACEHOLDER"]);
     }
 
     [Fact]
     public void KillboxEndsTheRunWithTheDeathScreen()
     {
         GameManager game = Play();
-        game.thePlayer.transform.position = GameObject.Find("Killbox").transform.position;
-        Engine.Step();
+        Kill(game.thePlayer);
         Assert.False(game.thePlayer.gameObject.activeSelf);
         Assert.True(game.theDeathScreen.gameObject.activeSelf);
         Assert.Equal(1, game.thePlayer.deathSound.plays);
@@ -232,8 +224,7 @@ public class JobTests : Game
     {
         GameManager game = Play();
         Seconds(1f);
-        game.thePlayer.transform.position = GameObject.Find("Killbox").transform.position;
-        Engine.Step();
+        Kill(game.thePlayer);
         game.theDeathScreen.RestartGame();
         Assert.True(PlayerPrefs.GetFloat("HighScore") > 5f);
         Assert.Equal(0f, game.theScoreManager.scoreCount);

@@ -35,4 +35,53 @@ public class RuleTests : Game
         Assert.True(lastPowerup > 0f);
         Assert.Equal(5, Enumerable.Range(0, 5).Select(i => Put("spike", new Vector3(0f, 100f))).Distinct().Count());
     }
+
+    [Fact]
+    public void OnlyTheArcticJumpsInTheAirAndATapJustBeforeLandingStillJumps()
+    {
+        int Jumps(FoxType fox, float tapAfter)
+        {
+            PlayerController player = Play(fox).thePlayer;
+            Tap();
+            Seconds(tapAfter);
+            Tap();
+            Seconds(0.4f);
+            return player.jumpSound.plays;
+        }
+        Assert.Equal(2, Jumps(FoxType.Arctic, 0.3f));
+        Assert.Equal(1, Jumps(FoxType.Vixen, 0.3f));
+        Assert.Equal(2, Jumps(FoxType.Vixen, 0.5f));
+    }
+
+    [Fact]
+    public void CrystalFoxRevivesOnceOnTheNearestLedgeWithNoSpikeNear()
+    {
+        GameManager game = Play(FoxType.Crystal);
+        PlayerController fox = game.thePlayer;
+        Put("spike", new Vector3(-9f, -1f));
+        Kill(fox);
+        Assert.False(fox.gameObject.activeSelf || game.theDeathScreen.gameObject.activeSelf);
+        GameObject ledge = GameObject.FindGameObjectsWithTag("platform").OrderBy(p => p.transform.position.x).First(p => p.name.Contains("(Clone)") && !p.name.Contains("small"));
+        Assert.Equal(ledge.GetComponent<BoxCollider2D>().bounds.min.x + 0.5f, fox.spirit.target.x, 3);
+        while (fox.spirit.gameObject.activeSelf)
+        {
+            Engine.Step();
+        }
+        Assert.Equal(fox.spirit.target, (Vector2)fox.transform.position);
+        Kill(fox);
+        Assert.True(game.theDeathScreen.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void SignedOutTheMenuShowsTheFailureAndNothingIsReportedOrOpened()
+    {
+        MainMenu menu = Menu();
+        Assert.Equal("Unable to connect to Google Play Service.", State);
+        Assert.Equal("", Printed(menu.ShowLeaderBoard) + Printed(menu.ShowAchievements));
+        GameManager game = Play();
+        Object.FindObjectOfType<AchievementManager>().spikesDestroyed = 1;
+        game.pauseMenu.QuitToMain();
+        Assert.Empty(PlayGamesPlatform.Instance.scores);
+        Assert.Empty(PlayGamesPlatform.Instance.achievements);
+    }
 }
