@@ -67,12 +67,9 @@ public static class Program
         Console.WriteLine($"Quit: main menu shown {GameObject.Find("MainMenu") != null}, game gone {Object.FindObjectOfType<GameManager>() == null}");
 
         MainMenu menu = Object.FindObjectOfType<MainMenu>();
+        Console.WriteLine($"Leaderboard and achievements, open only when signed in ({Social.localUser.authenticated}):");
         menu.ShowLeaderBoard();
         menu.ShowAchievements();
-        if (!Social.localUser.authenticated)
-        {
-            Console.WriteLine("Leaderboard and achievements: not signed in, nothing opens");
-        }
         menu.RateGame();
     }
 

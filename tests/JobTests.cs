@@ -5,9 +5,6 @@ using UnityEngine.UI;
 using Xunit;
 using Object = UnityEngine.Object;
 
-/// <summary>
-/// One test for each job of the game.
-/// </summary>
 public class JobTests : Game
 {
     [Fact]
