@@ -105,9 +105,5 @@ public static class Program
 
     static string StateText() => Object.FindObjectsOfType<Text>().First(t => t.name == "State").text;
 
-    static string Option(string[] args, string name, string fallback)
-    {
-        int at = Array.IndexOf(args, name);
-        return at >= 0 && at + 1 < args.Length ? args[at + 1] : fallback;
-    }
+    static string Option(string[] args, string name, string fallback) => args.SkipWhile(a => a != name).Skip(1).FirstOrDefault() ?? fallback;
 }

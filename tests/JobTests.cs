@@ -222,6 +222,8 @@ public class JobTests : Game
         GameManager game = Play();
         Seconds(1f);
         Kill(game.thePlayer);
+        Engine.Broadcast("OnApplicationPause", true);
+        Assert.False(game.pauseMenu.gameObject.activeSelf);
         game.theDeathScreen.RestartGame();
         Assert.True(PlayerPrefs.GetFloat("HighScore") > 5f);
         Assert.Equal(0f, game.theScoreManager.scoreCount);
