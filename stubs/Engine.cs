@@ -44,10 +44,7 @@ public class Object
                 }
             }
         }
-        foreach (GameObject g in copy.Tree().Where(g => g.activeInHierarchy))
-        {
-            Engine.Changed(g);
-        }
+        copy.Tree().ToList().ForEach(g => Engine.Changed(g));
         return (T)map[original];
     }
 
@@ -295,22 +292,13 @@ public static class Engine
     /// </summary>
     public static void Load(int buildIndex)
     {
-        foreach (GameObject g in objects.Where(g => !g.persistent).ToList())
-        {
-            Object.Destroy(g);
-        }
+        objects.Where(g => !g.persistent).ToList().ForEach(Object.Destroy);
         timers.RemoveAll(t => t.owner.gameObject.destroyed);
         int first = objects.Count;
         loading = true;
         scenes[buildIndex].build();
         loading = false;
-        foreach (GameObject g in objects.Skip(first).ToList())
-        {
-            if (g.activeInHierarchy)
-            {
-                Changed(g, true);
-            }
-        }
+        objects.Skip(first).ToList().ForEach(g => Changed(g, true));
     }
 
     internal static void Request(int buildIndex) => pending = buildIndex;
