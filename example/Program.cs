@@ -103,7 +103,7 @@ public static class Program
         Input.mouseHeld = false;
     }
 
-    static string StateText() => Object.FindObjectsOfType<Text>().First(t => t.name == "State").text;
+    public static string StateText() => GameObject.Find("State").GetComponent<Text>().text;
 
     static string Option(string[] args, string name, string fallback) => args.SkipWhile(a => a != name).Skip(1).FirstOrDefault() ?? fallback;
 }

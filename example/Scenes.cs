@@ -26,7 +26,6 @@ public static class Scenes
         new GameObject("State").AddComponent<Text>();
         GameObject menu = new GameObject("MainMenu");
         MainMenu mainMenu = menu.AddComponent<MainMenu>();
-        mainMenu.playGameLevel = "Game";
         GameObject foxes = Make("FoxSelection", default, menu);
         mainMenu.foxSelection = foxes.AddComponent<FoxSelection>();
         mainMenu.foxSelection.selectedMarkers = Enum.GetNames(typeof(FoxType)).Select(fox => Make(fox + " selected", default, foxes, false)).ToArray();

@@ -13,7 +13,7 @@ namespace UnityEngine;
 public class Object
 {
     internal bool destroyed;
-    public virtual string name { get; set; }
+    public string name { get; set; }
 
     public static implicit operator bool(Object o) => o is not null && !o.destroyed;
 
@@ -151,10 +151,8 @@ public class Component : Object
     internal GameObject go;
     public GameObject gameObject => go;
     public Transform transform => go.transform;
-    public override string name { get => go.name; set => go.name = value; }
     public T GetComponent<T>() => go.GetComponent<T>();
     public Component GetComponent(Type type) => go.GetComponent(type);
-    public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
 }
 
 public class Transform : Component

@@ -118,7 +118,7 @@ public static class Random
     public static int Range(int minInclusive, int maxExclusive) => generator.Next(minInclusive, maxExclusive);
 }
 
-public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+public enum TouchPhase { Began }
 
 public enum KeyCode { Space }
 

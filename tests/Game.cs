@@ -14,8 +14,6 @@ using Object = UnityEngine.Object;
 /// </summary>
 public abstract class Game
 {
-    protected static string State => Object.FindObjectsOfType<UnityEngine.UI.Text>().First(t => t.name == "State").text;
-
     protected Game()
     {
         Engine.Reset();

@@ -13,7 +13,7 @@ public class JobTests : Game
         PlayGamesPlatform.accountOnDevice = true;
         Engine.Load(0);
         Engine.Step();
-        Assert.Equal("", State);
+        Assert.Equal("", Program.StateText());
         Assert.NotNull(GameObject.Find("MainMenu"));
         Engine.Load(0);
         Engine.Step();
@@ -36,7 +36,7 @@ public class JobTests : Game
     public void PlayLoadsTheGame()
     {
         Menu().PlayGame();
-        Assert.Equal("Loading...", State);
+        Assert.Equal("Loading...", Program.StateText());
         Assert.Null(GameObject.Find("MainMenu"));
         Engine.Step();
         Assert.NotNull(Object.FindObjectOfType<GameManager>());
@@ -159,7 +159,7 @@ public class JobTests : Game
         float moved = camera.position.x - cameraX;
         Assert.Equal(game.thePlayer.transform.position.x - fox, moved, 3);
         Assert.Equal(moved * 0.9f, background.position.x - backgroundX, 3);
-        Assert.True(GameObject.FindObjectsOfType<PlatformDestroyer>().Count(b => b.name == "bush(Clone)") >= 2);
+        Assert.True(GameObject.FindObjectsOfType<PlatformDestroyer>().Count(b => b.gameObject.name == "bush(Clone)") >= 2);
     }
 
     [Fact]

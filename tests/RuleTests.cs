@@ -81,7 +81,7 @@ public class RuleTests : Game
     public void SignedOutTheMenuShowsTheFailureAndNothingIsReportedOrOpened()
     {
         MainMenu menu = Menu();
-        Assert.Equal("Unable to connect to Google Play Service.", State);
+        Assert.Equal("Unable to connect to Google Play Service.", Program.StateText());
         Assert.Equal("", Printed(menu.ShowLeaderBoard) + Printed(menu.ShowAchievements));
         GameManager game = Play();
         Object.FindObjectOfType<AchievementManager>().spikesDestroyed = 1;
