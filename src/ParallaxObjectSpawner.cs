@@ -15,7 +15,7 @@ public class ParallaxObjectSpawner : MonoBehaviour
     public float requiredDistanceFromSpawn;
     public Transform lastSpawnedTransform;
 
-    bool _flaggetForReset = false;
+    bool _flaggedForReset = false;
 
     public int maxPoolSize = 10;
 
@@ -56,14 +56,14 @@ public class ParallaxObjectSpawner : MonoBehaviour
     /// </summary>
     public void Reset()
     {
-        _flaggetForReset = true;
+        _flaggedForReset = true;
     }
 
     void LateUpdate()
     {
         // A pending reset runs before the spawn check, so distance is measured from the restarted
         // position.
-        if (_flaggetForReset)
+        if (_flaggedForReset)
         {
             for (int i = 0; i < objectPool.Count; i++)
             {
@@ -78,7 +78,7 @@ public class ParallaxObjectSpawner : MonoBehaviour
                     bushToMove.gameObject.SetActive(true);
                 }
             }
-            _flaggetForReset = false;
+            _flaggedForReset = false;
         }
 
         // Example: generation point at x 30, last spawned at x 22, required distance 8 gives 8, so
