@@ -70,11 +70,11 @@ public class GameManager : MonoBehaviour
 
         theScoreManager.ResetGame();
         platformGenerator.position = platformStartPoint;
-        ((PlatformGenerator)platformGenerator.GetComponent(typeof(PlatformGenerator))).firstPlatform = true;
-        ((PlatformGenerator)platformGenerator.GetComponent(typeof(PlatformGenerator))).lastPowerupTime = 0;
+        platformGenerator.GetComponent<PlatformGenerator>().firstPlatform = true;
+        platformGenerator.GetComponent<PlatformGenerator>().lastPowerupTime = 0;
 
 
-        ((CameraController)Camera.main.GetComponent(typeof(CameraController))).Reset();
+        Camera.main.GetComponent<CameraController>().Reset();
 
         ParallaxObjectSpawner[] parallaxSpawners = FindObjectsOfType<ParallaxObjectSpawner>();
         foreach (ParallaxObjectSpawner spawner in parallaxSpawners)

@@ -14,7 +14,7 @@ public class ObjectPooler : MonoBehaviour
         pooledObjects = new List<GameObject>();
         for (int i = 0; i < pooledAmount; i++)
         {
-            GameObject obj = (GameObject)Instantiate(pooledObject, transform);
+            GameObject obj = Instantiate(pooledObject, transform);
             obj.SetActive(false);
             pooledObjects.Add(obj);
         }
@@ -34,7 +34,7 @@ public class ObjectPooler : MonoBehaviour
             }
         }
 
-        GameObject obj = (GameObject)Instantiate(pooledObject, transform);
+        GameObject obj = Instantiate(pooledObject, transform);
         obj.SetActive(false);
         pooledObjects.Add(obj);
         return obj;

@@ -114,7 +114,6 @@ public class GameObject : Object
     }
 
     public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-    public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
     public T GetComponentInChildren<T>() => Tree().SelectMany(g => g.components).OfType<T>().FirstOrDefault();
 
     /// <summary>
@@ -152,7 +151,6 @@ public class Component : Object
     public GameObject gameObject => go;
     public Transform transform => go.transform;
     public T GetComponent<T>() => go.GetComponent<T>();
-    public Component GetComponent(Type type) => go.GetComponent(type);
 }
 
 public class Transform : Component
