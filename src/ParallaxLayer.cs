@@ -20,11 +20,9 @@ public class ParallaxLayer : MonoBehaviour
         // Moves the layer by a share of the camera's movement since the last frame. With distance
         // 50 and a camera move of 10, the layer moves 5. At 100 it keeps pace with the camera, and
         // negative values move it the other way.
-        Vector3 parallax = (camTransform.position - previousCamPos);
+        Vector3 parallax = camTransform.position - previousCamPos;
         float parallaxEffect = distance / 100f;
-        Vector3 backgroundTargetPos = transform.position + parallax * parallaxEffect;
-
-        transform.position = backgroundTargetPos;
+        transform.position = transform.position + parallax * parallaxEffect;
 
         previousCamPos = camTransform.position;
     }

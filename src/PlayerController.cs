@@ -67,13 +67,11 @@ public class PlayerController : MonoBehaviour
 
     void Update()
     {
-        var tap = false;
-        var hold = false;
-        tap = Input.touchCount switch{
+        var tap = Input.touchCount switch{
             > 0 when Input.GetTouch(0).phase == TouchPhase.Began => !EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId),
             _ => false
         };
-        hold = Input.GetKey(KeyCode.Space) || Input.GetMouseButton(0);
+        var hold = Input.GetKey(KeyCode.Space) || Input.GetMouseButton(0);
         if (grounded)
         {
             doubleJump = false;
