@@ -29,7 +29,7 @@ public class PauseMenu : MonoBehaviour
         soundToggle.isOn = gameManager.soundEnabled;
     }
 
-    //Zero out the time scale while the menu is open overlay.
+    // Zeroes the time scale while the menu overlay is open.
     public void OnEnable()
     {
         Time.timeScale = 0f;
